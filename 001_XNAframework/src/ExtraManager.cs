@@ -11,6 +11,36 @@ using Microsoft.Xna.Framework.GamerServices;
 
 namespace XNA_framework
 {
+    /// <summary>
+    /// Slots of the normal animations.
+    /// </summary>
+    enum NormalAnimationState
+    {
+        stand,
+        walk,
+        bravo,
+        dance,
+        sit
+    }
+
+    /// <summary>
+    /// Slots of the contact animations, counted after the normal ones.
+    /// </summary>
+    enum ContactAnimationState
+    {
+        clap,
+        salute
+    }
+
+    /// <summary>
+    /// Values of Extra.TargetState.
+    /// </summary>
+    static class TargetStates
+    {
+        /// <summary>Available to become the target.</summary>
+        public const int normal = 0;
+    }
+
     class ExtraManager
     {
         private const int EXTRA_MAX = 24;

@@ -137,6 +137,10 @@ namespace XNA_framework
         graphics.PreferredBackBufferHeight = 720;
         // 1280x720 here is the size that GameSprite's hard-coded 1280 centring relies on.
         graphics.PreferMultiSampling = true;
+        // MonoGame would ask for 32 samples before it knows the driver; every OpenGL 3.0 driver
+        // offers at least 4.
+        graphics.PreparingDeviceSettings += (sender, e) =>
+          e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
         Content.RootDirectory = "Content";
 
         // Create the Scene Manager component

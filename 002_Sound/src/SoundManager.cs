@@ -10,6 +10,15 @@ namespace Sound
 	{
 		const int SOUND_OBJECT_MAX = 20;
 
+		/// <summary>
+		/// 効果音の番号（SceneManager.soundName の添字）
+		/// </summary>
+		public enum SoundNumber
+		{
+			/// <summary>制限時間中の BGM "theme_park"</summary>
+			Time_Limit = 2
+		}
+
 		private AudioEngine audio;
 		private WaveBank waveBank;
 		private SoundBank soundBank;
