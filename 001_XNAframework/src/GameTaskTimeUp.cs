@@ -31,8 +31,8 @@ namespace XNA_framework
         {
             step = 0;
             newRecord = 0;
-            // Fade starts at 1, so the first CalcFadeOut frame already meets the end threshold.
-            sceneGame.FadeAlpha = 1;
+            // The fade-out starts from clear.
+            sceneGame.FadeAlpha = 0;
             newRecordFlag = false;
             totalElapsedGameTime = default(TimeSpan);
         }

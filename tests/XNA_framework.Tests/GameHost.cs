@@ -9,7 +9,9 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 
@@ -60,6 +62,14 @@ namespace XNA_framework.Tests
                         game.Run();
                         driver.Pad.Dispose();
                     }
+                    // MonoGame expects one game a process: it queues the disposed game's GL
+                    // context for the next game's loop (which would delete it after SDL has been
+                    // shut down and started again), and it shuts OpenAL down but keeps it marked
+                    // as started.
+                    BindingFlags hidden = BindingFlags.Static | BindingFlags.NonPublic;
+                    ((List<IntPtr>)typeof(GraphicsDevice).GetField("_disposeContexts", hidden).GetValue(null)).Clear();
+                    FieldInfo soundState = typeof(SoundEffect).GetField("_systemState", hidden);
+                    soundState.SetValue(null, Enum.ToObject(soundState.FieldType, 0));
                 }
                 catch (Exception e)
                 {
@@ -162,6 +172,13 @@ namespace XNA_framework.Tests
             Game.Exit();
         }
 
+        /// <summary>The cue that SoundManager keeps in that field was started.</summary>
+        public bool Played(string cueField)
+        {
+            Cue cue = Get<Cue>(Scenes.SoundManager, cueField);
+            return cue != null && !cue.IsPrepared;
+        }
+
         public static T Get<T>(object target, string field)
         {
             return (T)Field(target, field).GetValue(target);
@@ -238,6 +255,26 @@ namespace XNA_framework.Tests
             yield return Until(() => Scenes.Now is SceneTitle && TitleStatus == 1, "the press-button title");
             yield return Tap(Buttons.A);
             yield return Until(() => Scenes.Now is SceneTitle && TitleStatus == 5, "the title menu");
+        }
+
+        /// <summary>Puts the player at a spot on the map, facing +Z, the camera behind.</summary>
+        public void Teleport(Vector3 position)
+        {
+            Round.Player.Initialize(position, 0, Round.MapManager.GetIndexNumber(position, Vector3.Zero));
+        }
+
+        /// <summary>
+        /// Holds the left stick so that the player walks in a world direction, undoing the turn
+        /// of the camera that Player.Calculate applies.
+        /// </summary>
+        public void Walk(Vector3 direction)
+        {
+            double angle = Round.Player.CameraPosRotateY + Math.PI;
+            float cos = (float)Math.Cos(angle), sin = (float)Math.Sin(angle);
+            direction.Normalize();
+            float x = direction.X * cos - direction.Z * sin;
+            float z = direction.X * sin + direction.Z * cos;
+            Pad.Sticks(-x, z);
         }
 
         /// <summary>From the start through the menu's Play to the hunt.</summary>
