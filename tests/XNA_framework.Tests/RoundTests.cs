@@ -119,6 +119,16 @@ namespace XNA_framework.Tests
                 d.Pad.Sticks(0, 0);
                 yield return d.Until(() => player.CustomAnimation is AvatarAnimation, "the stand motion");
 
+                // The D-pad walks at the stick's pace, diagonals too.
+                start = player.Position;
+                d.Pad.Set(Buttons.DPadUp, true);
+                d.Pad.Set(Buttons.DPadRight, true);
+                yield return d.Frames(25);
+                d.Pad.Set(Buttons.DPadUp, false);
+                d.Pad.Set(Buttons.DPadRight, false);
+                yield return d.Frames(2);
+                Assert.InRange((player.Position - start).Length(), 0.8f, 1.05f);
+
                 double angle = player.CameraPosRotateY;
                 d.Pad.Sticks(0, 0, 1);
                 yield return d.Frames(20);

@@ -1,0 +1,34 @@
+using System.Collections;
+using Microsoft.Xna.Framework.Audio;
+using Xunit;
+
+namespace XNA_framework.Tests
+{
+    public class SoundTests
+    {
+        [Fact]
+        public void TheFourCuesPlayFromTheBanksAndTheMusicStops()
+        {
+            GameHost.Play(d => Script(d));
+
+            IEnumerable Script(Driver d)
+            {
+                yield return d.Frames(2);
+                Sound.SoundManager sound = d.Scenes.SoundManager;
+                foreach (string name in d.Scenes.soundName)
+                {
+                    sound.Play(name);
+                }
+                foreach (string cue in new[] { "cueCursor", "cueDecide", "cueBGM", "cueFanfare" })
+                {
+                    Assert.True(d.Played(cue), cue);
+                }
+                Cue music = Driver.Get<Cue>(sound, "cueBGM");
+                yield return d.Frames(30);
+                Assert.True(music.IsPlaying);
+                sound.Stop("theme_park");
+                yield return d.Until(() => !music.IsPlaying, "the music to stop");
+            }
+        }
+    }
+}
