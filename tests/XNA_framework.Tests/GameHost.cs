@@ -249,10 +249,16 @@ namespace XNA_framework.Tests
             get { return Get<int>(Scenes.Now, "titleStatus"); }
         }
 
+        /// <summary>From the start to the title's blinking "press button".</summary>
+        public IEnumerable ToPressButton()
+        {
+            return Until(() => Scenes.Now is SceneTitle && TitleStatus == 1, "the press-button title");
+        }
+
         /// <summary>From the start to the title menu: A on the pad and the guide's sign-in.</summary>
         public IEnumerable ToMenu()
         {
-            yield return Until(() => Scenes.Now is SceneTitle && TitleStatus == 1, "the press-button title");
+            yield return ToPressButton();
             yield return Tap(Buttons.A);
             yield return Until(() => Scenes.Now is SceneTitle && TitleStatus == 5, "the title menu");
         }

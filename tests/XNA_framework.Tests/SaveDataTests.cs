@@ -57,7 +57,7 @@ namespace XNA_framework.Tests
             IEnumerable Script(Driver d)
             {
                 StorageDevice.SimulateNoSelection = true;
-                yield return d.Until(() => d.Scenes.Now is SceneTitle && d.TitleStatus == 1, "the press-button title");
+                yield return d.ToPressButton();
                 yield return d.Tap(Buttons.A);
                 yield return d.Until(() => d.Output.Contains("not selected to a storage device"), "the not-selected box");
                 // "select a storage device" opens the selector again, where a device is chosen.

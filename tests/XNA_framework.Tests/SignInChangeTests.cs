@@ -34,7 +34,7 @@ namespace XNA_framework.Tests
             IEnumerable Script(Driver d)
             {
                 Guide.SimulateSignIn = false;
-                yield return d.Until(() => d.Scenes.Now is SceneTitle && d.TitleStatus == 1, "the press-button title");
+                yield return d.ToPressButton();
                 yield return d.Tap(Buttons.A);
                 Guide.MessageBoxAnswers.Enqueue(1);
                 yield return d.Until(() => d.TitleStatus == 5, "the guest's menu");

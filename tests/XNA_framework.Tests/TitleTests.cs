@@ -37,7 +37,7 @@ namespace XNA_framework.Tests
             IEnumerable Script(Driver d)
             {
                 Guide.SimulateSignIn = false;
-                yield return d.Until(() => d.Scenes.Now is SceneTitle && d.TitleStatus == 1, "the press-button title");
+                yield return d.ToPressButton();
                 yield return d.Tap(Buttons.Start);
                 // "select a gamerprofile" opens the sign-in again, which nobody answers either.
                 Guide.MessageBoxAnswers.Enqueue(0);
