@@ -102,6 +102,12 @@ namespace Sound
 			}
 			else if (soundName == "theme_park")
 			{
+				// The music that is still playing stops before a new one starts.
+				if (cueBGM != null)
+				{
+					cueBGM.Stop(AudioStopOptions.AsAuthored);
+					cueBGM.Dispose();
+				}
 				cueBGM = soundBank.GetCue(soundName);
 				if (cueBGM != null)
 				{

@@ -26,6 +26,11 @@ namespace XNA_framework.Tests
                 Cue music = Driver.Get<Cue>(sound, "cueBGM");
                 yield return d.Frames(30);
                 Assert.True(music.IsPlaying);
+                // Played again, the music starts over: the first cue is stopped and released.
+                sound.Play("theme_park");
+                Assert.True(music.IsDisposed);
+                music = Driver.Get<Cue>(sound, "cueBGM");
+                Assert.True(music.IsPlaying);
                 sound.Stop("theme_park");
                 yield return d.Until(() => !music.IsPlaying, "the music to stop");
             }
