@@ -163,8 +163,7 @@ namespace XNA_framework
 
       // プレイ時間全体のボーナス点
       gamerScoreBonusPosition.X = (float)(titleSafeArea.Width / 2 + titleSafeArea.X - gamerScoreBonus.Width / 2);
-      // Here the Y offset is subtracted, while the other centred items add it.
-      gamerScoreBonusPosition.Y = (float)(titleSafeArea.Height / 2 - titleSafeArea.Y - gamerScoreBonus.Height / 2);
+      gamerScoreBonusPosition.Y = (float)(titleSafeArea.Height / 2 + titleSafeArea.Y - gamerScoreBonus.Height / 2);
 
       // スコア
       scorePosition.X = (float)(titleSafeArea.Width + titleSafeArea.X

@@ -11,7 +11,7 @@ namespace XNA_framework
     /// </summary>
     class GameTaskLoad : GameTask
     {
-        private short loadThreadState;      // ロードの状態
+        private volatile short loadThreadState;      // ロードの状態
         /// <summary>
         /// Time of the last loading-animation step, used to advance the animation every 0.5
         /// seconds.

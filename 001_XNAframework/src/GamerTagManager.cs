@@ -60,7 +60,8 @@ namespace XNA_framework
                 searchIndex = playerIndex;
 
             // メッセージボックスが出現していない時は確認処理を行う
-            if (!Guide.IsVisible)
+            // A completed selection is finished below, even when the Guide has already closed.
+            if (!Guide.IsVisible && !processCompleteFlag)
             {
                 // The lookup runs only while the Guide is closed, because opening the sign-in
                 // screen or a message box makes Guide.IsVisible true until it is dismissed.
@@ -96,8 +97,8 @@ namespace XNA_framework
             }
             else
             {
-                // While the Guide is open, completion is reported only after the callback has set
-                // processCompleteFlag. That flag is cleared here so the next search starts fresh.
+                // Completion is reported only after the callback has set processCompleteFlag.
+                // That flag is cleared here so the next search starts fresh.
                 if (processCompleteFlag)
                 {
                     ret = true;

@@ -409,12 +409,16 @@ namespace XNA_framework
         // 入力状態を保持している変数をクリア
         public void ClearPressCount()
         {
-            // The previous stick values and the D-pad counters are left as they are here.
+            // The previous stick values are left as they are here.
             this.stateLStickX = 0.0f;
             this.stateLStickY = 0.0f;
             this.stateRStickX = 0.0f;
             this.stateRStickY = 0.0f;
 
+            this.pressUCount = 0;
+            this.pressDCount = 0;
+            this.pressLCount = 0;
+            this.pressRCount = 0;
             this.pressACount = 0;
             this.pressBCount = 0;
             this.pressXCount = 0;

@@ -164,6 +164,8 @@ namespace XNA_framework
 
             if (!Guide.IsVisible)
             {
+                StorageContainer container = null;
+                Stream stream = null;
                 try
                 {
                     if (processCompleteFlag)
@@ -192,13 +194,12 @@ namespace XNA_framework
                             // This blocks the calling thread until the container opens, so the
                             // whole load runs synchronously within one call.
                             asyncResult.AsyncWaitHandle.WaitOne();
-                            StorageContainer container =
+                            container =
                                 storageDevice.EndOpenContainer(asyncResult);
                             asyncResult.AsyncWaitHandle.Close();
                             // Each gamer gets a separate file keyed by their gamertag, so several
                             // players can share one device.
                             string fileName = "save_" + signedInGamer.Gamertag + ".xml";
-                            Stream stream;
                             if (container.FileExists(fileName))
                             {
                                 stream = container.OpenFile(fileName, FileMode.Open, FileAccess.Read);
@@ -260,9 +261,26 @@ namespace XNA_framework
                 }
                 catch (Exception exception)
                 {
-                    // Any exception thrown while loading is swallowed. The result stays false, so
-                    // the caller will retry on a later frame.
                     exception.Message.ToString();
+                    // The file and the container are closed, and a message box is shown. Its
+                    // callback sets processCompleteFlag, so a later call returns true.
+                    if (stream != null)
+                    {
+                        stream.Close();
+                    }
+                    if (container != null)
+                    {
+                        container.Dispose();
+                    }
+                    Guide.BeginShowMessageBox(
+                        signedInGamer.PlayerIndex,
+                        GuideMessage.TitleCaution(false),
+                        GuideMessage.MessageStorageException(false),
+                        GuideMessage.AnswerOK(false),
+                        0,
+                        MessageBoxIcon.Warning,
+                        new AsyncCallback(ExceptionErrorMessageCallBack),
+                        null);
                 }
             }
 
@@ -285,6 +303,8 @@ namespace XNA_framework
 
             if (!Guide.IsVisible)
             {
+                StorageContainer container = null;
+                Stream stream = null;
                 try
                 {
                     // The selector flag is checked here too, so a save does not overlap a pending
@@ -299,11 +319,10 @@ namespace XNA_framework
                                     null,
                                     null);
                             asyncResult.AsyncWaitHandle.WaitOne();
-                            StorageContainer container =
+                            container =
                                 storageDevice.EndOpenContainer(asyncResult);
                             asyncResult.AsyncWaitHandle.Close();
                             string fileName = "save_" + signedInGamer.Gamertag + ".xml";
-                            Stream stream;
                             if (container.FileExists(fileName))
                             {
                                 stream = container.OpenFile(fileName, FileMode.Open, FileAccess.Write);
@@ -345,8 +364,16 @@ namespace XNA_framework
                 catch (Exception exception)
                 {
                     exception.Message.ToString();
-                    // On any exception a message box is shown. Its callback sets
-                    // processCompleteFlag, so a later call returns true.
+                    // On any exception the file and the container are closed, and a message box
+                    // is shown. Its callback sets processCompleteFlag, so a later call returns true.
+                    if (stream != null)
+                    {
+                        stream.Close();
+                    }
+                    if (container != null)
+                    {
+                        container.Dispose();
+                    }
                     Guide.BeginShowMessageBox(
                         signedInGamer.PlayerIndex,
                         GuideMessage.TitleCaution(false),

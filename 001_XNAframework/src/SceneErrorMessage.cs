@@ -13,6 +13,8 @@ namespace XNA_framework
     {
         /// <summary>メッセージの結果</summary>
         private SceneNumber messageResult;
+        /// <summary>メッセージを表示したか</summary>
+        private bool messageShownFlag;
 
         /// <summary>
         /// コンストラクタ
@@ -21,6 +23,7 @@ namespace XNA_framework
         {
             this.sceneName = typeof(SceneErrorMessage).Name;
             this.messageResult = SceneNumber.Continue;
+            this.messageShownFlag = false;
         }
         /// <summary>
         /// 必要なファイルのロード
@@ -43,7 +46,7 @@ namespace XNA_framework
             SceneNumber ret = SceneNumber.Continue;
 
             // メッセージボックスが出現していない時は表示を始める
-            if (!Guide.IsVisible)
+            if (!Guide.IsVisible && !this.messageShownFlag)
             {
                 Guide.BeginShowMessageBox(
                     GuideMessage.TitleCaution(false),          // 表示するメッセージボックスのタイトル
@@ -55,6 +58,7 @@ namespace XNA_framework
                     ResultMessageBoxCallBack,
                     null);
                 // 一度だけ表示したいので状態を変更！
+                this.messageShownFlag = true;
                 ret = SceneNumber.Title;
             }
             else

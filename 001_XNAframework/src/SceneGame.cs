@@ -219,6 +219,7 @@ namespace XNA_framework
             light = new Light( basicEffect.DirectionalLight0.DiffuseColor,
                 basicEffect.DirectionalLight0.SpecularColor,
                 basicEffect.DirectionalLight0.Direction );
+            basicEffect.Dispose();
 
             // ゲーム開始から経過した時間
             totalGameTime = new TimeSpan(0, TOTAL_GAME_TIME_MAX, 0);

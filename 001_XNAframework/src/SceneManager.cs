@@ -63,7 +63,7 @@ namespace XNA_framework
         /// 次のシーンを読み込んだかどうか
         /// true:読み込んだ
         /// </summary>
-        bool threadEndFlag;
+        volatile bool threadEndFlag;
 
         /// <summary>
         /// フェード用テクスチャ
@@ -297,11 +297,11 @@ namespace XNA_framework
             if (threadEndFlag && sceneNumber == SceneNumber.EndScene)
             {
                 // A null next scene means Exit was requested. Game.Exit only ends the game after
-                // this frame, so now is set to null here as well, and the frame's code after this
-                // step still runs.
+                // this frame, so the frame stops here and the current scene stays to the end.
                 if (next == null)
                 {
                     Game.Exit();
+                    return;
                 }
 
                 // 次シーンに引き継ぐ

@@ -244,6 +244,19 @@ namespace XNA_framework.Tests
             yield return Until(() => GamePad.GetState(PlayerIndex.One).IsButtonUp(button), button + " up");
         }
 
+        /// <summary>
+        /// Waits for the open message box's answer, then hides the guide in that same update, as a
+        /// console's guide may close before the game polls it again.
+        /// </summary>
+        public IEnumerable CloseGuideWithTheAnswer()
+        {
+            BindingFlags hidden = BindingFlags.Static | BindingFlags.NonPublic;
+            FieldInfo closing = typeof(Guide).GetField("closing", hidden);
+            yield return Until(() => (bool)closing.GetValue(null), "the box's answer");
+            closing.SetValue(null, false);
+            typeof(Guide).GetField("isVisible", hidden).SetValue(null, false);
+        }
+
         public int TitleStatus
         {
             get { return Get<int>(Scenes.Now, "titleStatus"); }

@@ -40,10 +40,18 @@ namespace XNA_framework.Tests
             GameHost.Play(d => Script(d), fullVersion: true);
             Assert.Equal(42, score);
 
+            // A save that cannot be read is reported and the menu opens with a score of 0.
+            File.WriteAllText(file, "<SaveData><score>");
+            Driver driver = GameHost.Play(d => Script(d), fullVersion: true);
+            Assert.Contains("CAUTION: Storage processing failed.", driver.Output);
+            Assert.Equal(0, score);
+
             IEnumerable Script(Driver d)
             {
                 yield return d.ToMenu();
                 score = d.Scenes.SaveDataManager.SaveData.score;
+                // The load has closed the file.
+                File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
             }
         }
 

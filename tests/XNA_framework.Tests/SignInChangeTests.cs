@@ -20,7 +20,10 @@ namespace XNA_framework.Tests
                 yield return d.ToHunt();
                 Guide.SimulateSignOut(PlayerIndex.One);
                 yield return d.Until(() => d.Scenes.Now is SceneErrorMessage, "the error scene");
+                // A guide that closes with the answer does not open the box again.
+                yield return d.CloseGuideWithTheAnswer();
                 yield return d.Until(() => d.Scenes.Now is SceneTitle, "the title");
+                Assert.False(Guide.IsVisible);
             }
 
             Assert.Contains("CAUTION: " + CHANGED, driver.Output);

@@ -43,7 +43,10 @@ namespace XNA_framework.Tests
                 Guide.MessageBoxAnswers.Enqueue(0);
                 yield return d.Until(() => Count(d.Output, "not selected to a gamer profile") == 2, "the second box");
                 Guide.MessageBoxAnswers.Enqueue(1);
+                // A guide that closes with the answer does not open the sign-in again.
+                yield return d.CloseGuideWithTheAnswer();
                 yield return d.Until(() => d.TitleStatus == 5, "the menu");
+                Assert.False(Guide.IsVisible);
                 info = d.Scenes.GamerTagManager.GamerInfo;
             }
 
