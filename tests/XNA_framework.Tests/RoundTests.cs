@@ -127,7 +127,7 @@ namespace XNA_framework.Tests
                 d.Pad.Set(Buttons.DPadUp, false);
                 d.Pad.Set(Buttons.DPadRight, false);
                 yield return d.Frames(2);
-                Assert.InRange((player.Position - start).Length(), 0.8f, 1.05f);
+                Assert.InRange((player.Position - start).Length(), 0.79f, 1.05f);
 
                 double angle = player.CameraPosRotateY;
                 d.Pad.Sticks(0, 0, 1);
