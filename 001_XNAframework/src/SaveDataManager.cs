@@ -264,14 +264,7 @@ namespace XNA_framework
                     exception.Message.ToString();
                     // The file and the container are closed, and a message box is shown. Its
                     // callback sets processCompleteFlag, so a later call returns true.
-                    if (stream != null)
-                    {
-                        stream.Close();
-                    }
-                    if (container != null)
-                    {
-                        container.Dispose();
-                    }
+                    CloseStorage(stream, container);
                     Guide.BeginShowMessageBox(
                         signedInGamer.PlayerIndex,
                         GuideMessage.TitleCaution(false),
@@ -366,14 +359,7 @@ namespace XNA_framework
                     exception.Message.ToString();
                     // On any exception the file and the container are closed, and a message box
                     // is shown. Its callback sets processCompleteFlag, so a later call returns true.
-                    if (stream != null)
-                    {
-                        stream.Close();
-                    }
-                    if (container != null)
-                    {
-                        container.Dispose();
-                    }
+                    CloseStorage(stream, container);
                     Guide.BeginShowMessageBox(
                         signedInGamer.PlayerIndex,
                         GuideMessage.TitleCaution(false),
@@ -445,6 +431,21 @@ namespace XNA_framework
             int? button = Guide.EndShowMessageBox(result);
             // The answer is not used; closing the box always ends the current operation.
             processCompleteFlag = true;
+        }
+
+        /// <summary>
+        /// 例外で開いたままになったファイルとコンテナを閉じる
+        /// </summary>
+        void CloseStorage(Stream stream, StorageContainer container)
+        {
+            if (stream != null)
+            {
+                stream.Close();
+            }
+            if (container != null)
+            {
+                container.Dispose();
+            }
         }
 
         /// <summary>
