@@ -55,7 +55,7 @@ namespace XNA_framework
         List<Int32> intoTargetCameraExtraNumber;
 
 
-        #region Target setting menbers
+        #region Target setting members
 
         int targetSettingIndexNumber;
         List<Int32> targetCandidate;
@@ -67,9 +67,9 @@ namespace XNA_framework
 
         #region Animation members
 
-        private const int NORAML_ANIMATION_MAX = 5;
+        private const int NORMAL_ANIMATION_MAX = 5;
         private const int CONTACT_ANIMATION_MAX = 2;
-        private const int ALL_ANIMATION_MAX = NORAML_ANIMATION_MAX + CONTACT_ANIMATION_MAX;
+        private const int ALL_ANIMATION_MAX = NORMAL_ANIMATION_MAX + CONTACT_ANIMATION_MAX;
         private AvatarAnimation[] animations;
 
         private int animationPlayingCount;
@@ -102,7 +102,7 @@ namespace XNA_framework
             intoTargetCameraExtraNumber = new List<Int32>();
             intoTargetCameraExtraNumber.Clear();
 
-            InitializeTargetSettingMenbers();
+            InitializeTargetSettingMembers();
 
             animationPlayingCount = 0;
             startIndex = 0;
@@ -112,7 +112,7 @@ namespace XNA_framework
 
 
         /// <summary>
-        /// Slots 0..4 are indexed by NormalAnimationState and slots 5..6 by NORAML_ANIMATION_MAX
+        /// Slots 0..4 are indexed by NormalAnimationState and slots 5..6 by NORMAL_ANIMATION_MAX
         /// plus ContactAnimationState. Extras store these slot numbers in AnimationNumber.
         /// </summary>
         public void LoadContent()
@@ -124,8 +124,8 @@ namespace XNA_framework
             animations[(int)NormalAnimationState.bravo] = new AvatarAnimation(AvatarAnimationPreset.MaleYawn);
             animations[(int)NormalAnimationState.dance] = new AvatarAnimation(AvatarAnimationPreset.MaleLaugh);
             animations[(int)NormalAnimationState.sit] = new AvatarAnimation(AvatarAnimationPreset.FemaleIdleShiftWeight);
-            animations[NORAML_ANIMATION_MAX + (int)ContactAnimationState.clap] = new AvatarAnimation(AvatarAnimationPreset.FemaleLaugh);
-            animations[NORAML_ANIMATION_MAX + (int)ContactAnimationState.salute] = new AvatarAnimation(AvatarAnimationPreset.FemaleIdleLookAround);
+            animations[NORMAL_ANIMATION_MAX + (int)ContactAnimationState.clap] = new AvatarAnimation(AvatarAnimationPreset.FemaleLaugh);
+            animations[NORMAL_ANIMATION_MAX + (int)ContactAnimationState.salute] = new AvatarAnimation(AvatarAnimationPreset.FemaleIdleLookAround);
         }
 
         public void UnloadContent()
@@ -145,7 +145,7 @@ namespace XNA_framework
             }
         }
 
-        private void InitializeTargetSettingMenbers()
+        private void InitializeTargetSettingMembers()
         {
             targetSettingIndexNumber = 0;
             targetCandidate = new List<Int32>();
@@ -229,7 +229,7 @@ namespace XNA_framework
 
                 // Clears the candidate list, the fallback distance and the index, so the next call
                 // starts a new 24-extra scan.
-                InitializeTargetSettingMenbers();
+                InitializeTargetSettingMembers();
             }
 
             return result;
@@ -240,9 +240,9 @@ namespace XNA_framework
             // Seeded from total game milliseconds. Calls in the same millisecond pick the same
             // contact animation.
             Random r = new Random((Int32)gameTime.TotalGameTime.TotalMilliseconds);
-            // Adds NORAML_ANIMATION_MAX to land in the contact slots. With 5 normal slots and 2
+            // Adds NORMAL_ANIMATION_MAX to land in the contact slots. With 5 normal slots and 2
             // contact slots, the index is 5 or 6.
-            Int32 index = r.Next(CONTACT_ANIMATION_MAX) + NORAML_ANIMATION_MAX;
+            Int32 index = r.Next(CONTACT_ANIMATION_MAX) + NORMAL_ANIMATION_MAX;
 
             // If the target is already animating, it was counted in animationPlayingCount.
             // Decrementing first stops SetAnimation from counting it twice.
@@ -282,7 +282,7 @@ namespace XNA_framework
                     animationState = r.Next(100);
                     if (animationState < 60)
                     {
-                        SetAnimation(animationState % NORAML_ANIMATION_MAX, targetNumber);
+                        SetAnimation(animationState % NORMAL_ANIMATION_MAX, targetNumber);
                     }
                 }
 
@@ -305,7 +305,7 @@ namespace XNA_framework
                         // gives slot 0..4.
                         if (animationState < 30)
                         {
-                            SetAnimation(animationState % NORAML_ANIMATION_MAX, i);
+                            SetAnimation(animationState % NORMAL_ANIMATION_MAX, i);
                             lastIndex = i + 1;
                         }
                     }
@@ -331,7 +331,7 @@ namespace XNA_framework
                         animationState = r.Next(100);
                         if (animationState < 30)
                         {
-                            SetAnimation(animationState % NORAML_ANIMATION_MAX, i);
+                            SetAnimation(animationState % NORMAL_ANIMATION_MAX, i);
                             lastIndex = i + 1;
                         }
                     }

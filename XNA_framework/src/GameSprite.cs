@@ -443,11 +443,11 @@ namespace XNA_framework
     public void DrawPause(SpriteBatch sb, int number)
     {
       sb.Draw(texture02, pauseMenuPosition, pauseMenu, Color.White);
-      Vector2 puaseCursorPosition = cursorPosition;
+      Vector2 pauseCursorPosition = cursorPosition;
       // Each menu entry is one cursor height (48 pixels) below the previous one. number is the
       // zero-based selected entry.
-      puaseCursorPosition.Y += cursor.Height * number;
-      sb.Draw(texture02, puaseCursorPosition, cursor, Color.White);
+      pauseCursorPosition.Y += cursor.Height * number;
+      sb.Draw(texture02, pauseCursorPosition, cursor, Color.White);
     }
 
     public Vector2 TimeUpPosition

@@ -106,13 +106,13 @@ namespace XNA_framework
         protected void ModelDrawTest(Matrix viewMatrix)
         {
             // テスト用に敵（食べられるやつ）を表示するためのコード
-            Objet[] ats = sceneGame.MapManager.ObjetArray;
-            for (int i = 0; i < ats.Length; i++)
+            Objet[] objets = sceneGame.MapManager.ObjetArray;
+            for (int i = 0; i < objets.Length; i++)
             {
-                Model md = sceneGame.MapManager.GetModelData(ats[i].Type);
+                Model model = sceneGame.MapManager.GetModelData(objets[i].Type);
 
                 // Modelの描画部分
-                foreach (ModelMesh mesh in md.Meshes)
+                foreach (ModelMesh mesh in model.Meshes)
                 {
                     // Mesheに含まれるすべての3DモデルにShaderのパラメータを設定
                     foreach (BasicEffect effect in mesh.Effects)
@@ -120,7 +120,7 @@ namespace XNA_framework
                         effect.View = viewMatrix;
 
                         // 座標なんかはここで渡して
-                        effect.World = Matrix.CreateRotationY((float)ats[i].Direction) * Matrix.CreateTranslation(ats[i].Position);
+                        effect.World = Matrix.CreateRotationY((float)objets[i].Direction) * Matrix.CreateTranslation(objets[i].Position);
                     }
                     mesh.Draw();
                 }

@@ -145,8 +145,8 @@ namespace XNA_framework
             #region 追加する人たち
             sceneGame.ExtraManager.LoadContent();
 
-            Vector3[] tempPosition = new Vector3[sceneGame.ExtraManager.ExtraMax];
-            sceneGame.MapManager.GetExtraPositions(ref tempPosition);
+            Vector3[] extraPositions = new Vector3[sceneGame.ExtraManager.ExtraMax];
+            sceneGame.MapManager.GetExtraPositions(ref extraPositions);
 
             Random slightlyRandom = 
                 new Random((int)sceneManager.GameTime.TotalGameTime.TotalMilliseconds);
@@ -160,9 +160,9 @@ namespace XNA_framework
 
                 sceneGame.ExtraManager.InitializeExtra(
                     i, 
-                    tempPosition[i], 
+                    extraPositions[i], 
                     temp,
-                    sceneGame.MapManager.GetIndexNumber(tempPosition[i], Vector3.Zero),
+                    sceneGame.MapManager.GetIndexNumber(extraPositions[i], Vector3.Zero),
                     sceneGame.ProjectionMatrix
                     );
             }

@@ -21,14 +21,14 @@ namespace XNA_framework
 
         // プレイヤーの入力した状態にまつわる変数
         private float stateLStickX;
-        private float pravStateLStickX;
+        private float prevStateLStickX;
         private float stateLStickY;
-        private float pravStateLStickY;
+        private float prevStateLStickY;
 
         private float stateRStickX;
-        private float pravStateRStickX;
+        private float prevStateRStickX;
         private float stateRStickY;
-        private float pravStateRStickY;
+        private float prevStateRStickY;
 
         private int pressUCount;
         private int pressDCount;
@@ -134,7 +134,7 @@ namespace XNA_framework
             // This test is an edge trigger. It is true only on the first frame the stick crosses
             // the threshold, so holding the stick fires once.
             if ((this.stateLStickX < -STICK_THRESHOLD_VALUE)
-                && (this.pravStateLStickX >= -STICK_THRESHOLD_VALUE))
+                && (this.prevStateLStickX >= -STICK_THRESHOLD_VALUE))
             {
                 return true;
             }
@@ -146,7 +146,7 @@ namespace XNA_framework
         public Boolean IsStateLStickRightNow()
         {
             if ((this.stateLStickX > STICK_THRESHOLD_VALUE)
-                && (this.pravStateLStickX <= STICK_THRESHOLD_VALUE))
+                && (this.prevStateLStickX <= STICK_THRESHOLD_VALUE))
             {
                 return true;
             }
@@ -158,7 +158,7 @@ namespace XNA_framework
         public Boolean IsStateLStickUpNow()
         {
             if ((this.stateLStickY > STICK_THRESHOLD_VALUE)
-                && (this.pravStateLStickY <= STICK_THRESHOLD_VALUE))
+                && (this.prevStateLStickY <= STICK_THRESHOLD_VALUE))
             {
                 return true;
             }
@@ -170,7 +170,7 @@ namespace XNA_framework
         public Boolean IsStateLStickDownNow()
         {
             if ((this.stateLStickY < -STICK_THRESHOLD_VALUE)
-                && (this.pravStateLStickY >= -STICK_THRESHOLD_VALUE))
+                && (this.prevStateLStickY >= -STICK_THRESHOLD_VALUE))
             {
                 return true;
             }
@@ -182,7 +182,7 @@ namespace XNA_framework
         public Boolean IsStateRStickLeftNow()
         {
             if ((this.stateRStickX < -STICK_THRESHOLD_VALUE)
-                && (this.pravStateRStickX >= -STICK_THRESHOLD_VALUE))
+                && (this.prevStateRStickX >= -STICK_THRESHOLD_VALUE))
             {
                 return true;
             }
@@ -194,7 +194,7 @@ namespace XNA_framework
         public Boolean IsStateRStickRightNow()
         {
             if ((this.stateRStickX > STICK_THRESHOLD_VALUE)
-                && (this.pravStateRStickX <= STICK_THRESHOLD_VALUE))
+                && (this.prevStateRStickX <= STICK_THRESHOLD_VALUE))
             {
                 return true;
             }
@@ -206,7 +206,7 @@ namespace XNA_framework
         public Boolean IsStateRStickUpNow()
         {
             if ((this.stateRStickY > STICK_THRESHOLD_VALUE)
-                && (this.pravStateRStickY <= STICK_THRESHOLD_VALUE))
+                && (this.prevStateRStickY <= STICK_THRESHOLD_VALUE))
             {
                 return true;
             }
@@ -218,7 +218,7 @@ namespace XNA_framework
         public Boolean IsStateRStickDownNow()
         {
             if ((this.stateRStickY < -STICK_THRESHOLD_VALUE)
-                && (this.pravStateRStickY >= -STICK_THRESHOLD_VALUE))
+                && (this.prevStateRStickY >= -STICK_THRESHOLD_VALUE))
             {
                 return true;
             }
@@ -264,15 +264,15 @@ namespace XNA_framework
             if (gamepadState.IsConnected)
             {
                 // 左スティック
-                this.pravStateLStickX = this.stateLStickX;
+                this.prevStateLStickX = this.stateLStickX;
                 this.stateLStickX = gamepadState.ThumbSticks.Left.X;
-                this.pravStateLStickY = this.stateLStickY;
+                this.prevStateLStickY = this.stateLStickY;
                 this.stateLStickY = gamepadState.ThumbSticks.Left.Y;
 
                 // 右スティック
-                this.pravStateRStickX = this.stateRStickX;
+                this.prevStateRStickX = this.stateRStickX;
                 this.stateRStickX = gamepadState.ThumbSticks.Right.X;
-                this.pravStateRStickY = this.stateRStickY;
+                this.prevStateRStickY = this.stateRStickY;
                 this.stateRStickY = gamepadState.ThumbSticks.Right.Y;
 
                 // 以下は押し放しを検知するためにカウンタで押している状態を取得する

@@ -566,24 +566,24 @@ namespace XNA_framework
             ModelMeshPart polygonView = mapArray[indexNumber].FloorModel.Meshes[meshNum].MeshParts[i];
 
             // 使う変数の宣言
-            VertexPositionNormal[] tamo = new VertexPositionNormal[polygonView.VertexBuffer.VertexCount];
-            polygonView.VertexBuffer.GetData<VertexPositionNormal>(tamo);
+            VertexPositionNormal[] vertices = new VertexPositionNormal[polygonView.VertexBuffer.VertexCount];
+            polygonView.VertexBuffer.GetData<VertexPositionNormal>(vertices);
 
             // インデックスバッファを取得
-            short[] tano = new short[polygonView.IndexBuffer.IndexCount];
-            polygonView.IndexBuffer.GetData<short>(tano);
+            short[] indices = new short[polygonView.IndexBuffer.IndexCount];
+            polygonView.IndexBuffer.GetData<short>(indices);
 
             // 床の上下(Y)を初期化
             posY = 0.0f;
 
             // 次のポリゴンに行く直前のインデックス情報を取得する
-            int tagi = tano.Length;
+            int endIndex = indices.Length;
 
             // 4つ目じゃないなら
             if ((meshNum + 1) != mapArray[indexNumber].FloorModel.Meshes.Count)
             {
                 // 現在4マスになるポリゴンの数が、どこをさしているのかを代入
-                tagi = mapArray[indexNumber].FloorModel.Meshes[meshNum + 1].MeshParts[0].StartIndex;
+                endIndex = mapArray[indexNumber].FloorModel.Meshes[meshNum + 1].MeshParts[0].StartIndex;
             }
 
             #region 26インデックスから51インデックス
@@ -591,23 +591,23 @@ namespace XNA_framework
             i = polygonView.StartIndex;
 
             // 条件を足っぽくして、インデックスを3ずつ回す
-            for (; i < tagi; i += 3)
+            for (; i < endIndex; i += 3)
             {
                 // 三角形のポリゴン
                 TriPolygon p = new TriPolygon(
-                    tamo[tano[i + 0] + polygonView.VertexOffset].Position,
-                    tamo[tano[i + 1] + polygonView.VertexOffset].Position,
-                    tamo[tano[i + 2] + polygonView.VertexOffset].Position
+                    vertices[indices[i + 0] + polygonView.VertexOffset].Position,
+                    vertices[indices[i + 1] + polygonView.VertexOffset].Position,
+                    vertices[indices[i + 2] + polygonView.VertexOffset].Position
                     );
 
                 // ポリゴンの上に移動後の自分の位置があるか
                 if (CheckInTriangle(position, p, 
-                    tamo[tano[i] + polygonView.VertexOffset].Normal))
+                    vertices[indices[i] + polygonView.VertexOffset].Normal))
                 {
                     // The signed distance along the normal from the position to the triangle's
                     // plane. It is positive when the plane is above the position, assuming the
                     // normal points up.
-                    posY = Vector3.Dot(tamo[tano[i] + polygonView.VertexOffset].Normal, p.Vertex0 - position);
+                    posY = Vector3.Dot(vertices[indices[i] + polygonView.VertexOffset].Normal, p.Vertex0 - position);
 
                     // あたっていないなら
                     if (posY >= -5.0f)

@@ -106,14 +106,14 @@ namespace XNA_framework
                 cameraPosRotateY += TWO_PI;
             }
 			// 逆転角度
-			double accessCameraPosRotateY = cameraPosRotateY + Math.PI;
-            // 0 <= accessCameraPosRotateY < 2π
-			if (accessCameraPosRotateY >= TWO_PI) {
+			double reverseCameraPosRotateY = cameraPosRotateY + Math.PI;
+            // 0 <= reverseCameraPosRotateY < 2π
+			if (reverseCameraPosRotateY >= TWO_PI) {
 				// The reversed angle points from the camera toward the player, so stick input is
 				// turned into world space relative to the view.
-				accessCameraPosRotateY -= TWO_PI;
-			} else if (accessCameraPosRotateY < 0) {
-				accessCameraPosRotateY += TWO_PI;
+				reverseCameraPosRotateY -= TWO_PI;
+			} else if (reverseCameraPosRotateY < 0) {
+				reverseCameraPosRotateY += TWO_PI;
 			}
 			
             // 移動量を更新する
@@ -147,7 +147,7 @@ namespace XNA_framework
             // 移動量を更新
             if ( vec.Length() >= 0.5f ) {
                 // カメラ方向ベクトルのy軸回転により3次元化
-                Vector3 v = Vector3.TransformNormal( vec, Matrix.CreateRotationY( ( float )accessCameraPosRotateY ) );
+                Vector3 v = Vector3.TransformNormal( vec, Matrix.CreateRotationY( ( float )reverseCameraPosRotateY ) );
                 // 移動量
 				move = v / 25;
                 
@@ -165,7 +165,7 @@ namespace XNA_framework
                 }
                 // Adding the camera angle plus π turns the stick-relative heading into a world
                 // heading; the result lies below 5π before wrapping.
-                direction += accessCameraPosRotateY + Math.PI;
+                direction += reverseCameraPosRotateY + Math.PI;
                 if ( direction >= TWO_PI ) {
                     // One subtraction can leave a value up to 3π, so direction is not always kept
                     // within 2π.
@@ -198,13 +198,13 @@ namespace XNA_framework
                 cameraPosRotateY += TWO_PI;
             }
 			// 逆転角度
-			double accessCameraPosRotateY = cameraPosRotateY + Math.PI;
-            // 0 <= accessCameraPosRotateY < 2π
-			if (accessCameraPosRotateY >= TWO_PI) {
+			double reverseCameraPosRotateY = cameraPosRotateY + Math.PI;
+            // 0 <= reverseCameraPosRotateY < 2π
+			if (reverseCameraPosRotateY >= TWO_PI) {
 				// This reversed angle is computed but never used in this overload.
-				accessCameraPosRotateY -= TWO_PI;
-			} else if (accessCameraPosRotateY < 0) {
-				accessCameraPosRotateY += TWO_PI;
+				reverseCameraPosRotateY -= TWO_PI;
+			} else if (reverseCameraPosRotateY < 0) {
+				reverseCameraPosRotateY += TWO_PI;
 			}
         }
         // アニメーションを立ちモーションに変更

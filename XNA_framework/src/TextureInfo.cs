@@ -26,13 +26,13 @@ namespace XNA_framework
         /// Copies the rectangles into a new list, so later changes to the array don't affect this
         /// object.
         /// </summary>
-        public TextureInfo(string name, Rectangle[] arrayVector2)
+        public TextureInfo(string name, Rectangle[] arrayRectangle)
         {
             this.textureName = name;
             posList = new List<Rectangle>();
-            for (int i = 0; i < arrayVector2.Length; i++)
+            for (int i = 0; i < arrayRectangle.Length; i++)
             {
-                posList.Add(arrayVector2[i]);
+                posList.Add(arrayRectangle[i]);
             }
         }
 
