@@ -79,9 +79,8 @@ namespace Sound
 					{
 						cueCursor.Play();
 					}
-					catch (InvalidOperationException e)
+					catch (InvalidOperationException)
 					{
-						string str = e.Message.ToString();
 					}
 				}
 			}
@@ -94,9 +93,8 @@ namespace Sound
 					{
 						cueDecide.Play();
 					}
-					catch (InvalidOperationException e)
+					catch (InvalidOperationException)
 					{
-						string str = e.Message.ToString();
 					}
 				}
 			}
@@ -115,9 +113,8 @@ namespace Sound
 					{
 						cueBGM.Play();
 					}
-					catch (InvalidOperationException e)
+					catch (InvalidOperationException)
 					{
-						string str = e.Message.ToString();
 					}
 				}
 			}
@@ -130,9 +127,8 @@ namespace Sound
 					{
 						cueFanfare.Play();
 					}
-					catch (InvalidOperationException e)
+					catch (InvalidOperationException)
 					{
-						string str = e.Message.ToString();
 					}
 				}
 			}

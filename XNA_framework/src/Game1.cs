@@ -152,10 +152,9 @@ namespace XNA_framework
         // scenes.
         this.Components.Add(new GamerServicesComponent(this));
       }
-      catch (Exception ex)
+      catch (Exception)
       {
-        // The message is read and discarded; the exception leads only to Exit.
-        ex.Message.ToString();
+        // The exception leads only to Exit.
         this.Exit();
       }
     }
@@ -172,9 +171,8 @@ namespace XNA_framework
         // Exceptions from any component's Update are swallowed, and the frame goes on.
         base.Update(gameTime);
       }
-      catch (Exception ex)
+      catch (Exception)
       {
-        ex.Message.ToString();
       }
     }
 
@@ -188,9 +186,8 @@ namespace XNA_framework
       {
         base.Draw(gameTime);
       }
-      catch (Exception ex)
+      catch (Exception)
       {
-        ex.Message.ToString();
       }
     }
   }// Game1.cs

@@ -158,21 +158,21 @@ namespace XNA_framework
 
       // 各パーツのポジションを決定する
       // プレイ時間全体
-      gameTimePosition.X = (float)(titleSafeArea.X / 2);
-      gameTimePosition.Y = (float)(titleSafeArea.Y / 2);
+      gameTimePosition.X = titleSafeArea.X / 2;
+      gameTimePosition.Y = titleSafeArea.Y / 2;
 
       // プレイ時間全体のボーナス点
-      gamerScoreBonusPosition.X = (float)(titleSafeArea.Width / 2 + titleSafeArea.X - gamerScoreBonus.Width / 2);
-      gamerScoreBonusPosition.Y = (float)(titleSafeArea.Height / 2 + titleSafeArea.Y - gamerScoreBonus.Height / 2);
+      gamerScoreBonusPosition.X = titleSafeArea.Width / 2 + titleSafeArea.X - gamerScoreBonus.Width / 2;
+      gamerScoreBonusPosition.Y = titleSafeArea.Height / 2 + titleSafeArea.Y - gamerScoreBonus.Height / 2;
 
       // スコア
-      scorePosition.X = (float)(titleSafeArea.Width + titleSafeArea.X
-          - (score.Width + smallNumber[0,0].Width));
-      scorePosition.Y = (float)(titleSafeArea.Y / 2);
+      scorePosition.X = titleSafeArea.Width + titleSafeArea.X
+          - (score.Width + smallNumber[0,0].Width);
+      scorePosition.Y = titleSafeArea.Y / 2;
 
       // ローディング時間表示
-      loadingPosition.X = (float)(titleSafeArea.X + titleSafeArea.Width - loading.Width - loadingDotWidth * 3);
-      loadingPosition.Y = (float)(titleSafeArea.Y + titleSafeArea.Height - loading.Height);
+      loadingPosition.X = titleSafeArea.X + titleSafeArea.Width - loading.Width - loadingDotWidth * 3;
+      loadingPosition.Y = titleSafeArea.Y + titleSafeArea.Height - loading.Height;
 
       minutePosition.X = titleSafeArea.X / 2;
       minutePosition.Y = gameTimePosition.Y + gameTime[0].Height;
@@ -201,21 +201,21 @@ namespace XNA_framework
       mosaicPosition = livePosition;
 
       // ゲーム終了ウィンドウ
-      trialEndPosition.X = (float)(titleSafeArea.X + titleSafeArea.Width / 2 - trialEnd.Width / 2);
-      trialEndPosition.Y = (float)(titleSafeArea.Y + titleSafeArea.Height / 2 - trialEnd.Height / 2);
+      trialEndPosition.X = titleSafeArea.X + titleSafeArea.Width / 2 - trialEnd.Width / 2;
+      trialEndPosition.Y = titleSafeArea.Y + titleSafeArea.Height / 2 - trialEnd.Height / 2;
 
-      timeUpPosition.X = (float)(titleSafeArea.X + titleSafeArea.Width / 2 - timeUp.Width / 2);
-      timeUpPosition.Y = (float)(titleSafeArea.Y + titleSafeArea.Height / 2 - timeUp.Height * 2);
+      timeUpPosition.X = titleSafeArea.X + titleSafeArea.Width / 2 - timeUp.Width / 2;
+      timeUpPosition.Y = titleSafeArea.Y + titleSafeArea.Height / 2 - timeUp.Height * 2;
 
-      targetDetectedPosition.X = (float)(titleSafeArea.X + titleSafeArea.Width / 2 - targetDetected.Width / 2);
-      targetDetectedPosition.Y = (float)(titleSafeArea.Y + titleSafeArea.Height / 2 - targetDetected.Height / 2);
+      targetDetectedPosition.X = titleSafeArea.X + titleSafeArea.Width / 2 - targetDetected.Width / 2;
+      targetDetectedPosition.Y = titleSafeArea.Y + titleSafeArea.Height / 2 - targetDetected.Height / 2;
 
-      newRecordPosition.X = (float)(titleSafeArea.X + titleSafeArea.Width / 2 - newRecord[0].Width / 2);
+      newRecordPosition.X = titleSafeArea.X + titleSafeArea.Width / 2 - newRecord[0].Width / 2;
       newRecordPosition.Y = timeUpPosition.Y + timeUp.Height;
 
       // ポーズメニュー背景位置
-      pauseMenuPosition.X = (float)(titleSafeArea.X + titleSafeArea.Width / 2 - pauseMenu.Width / 2);
-      pauseMenuPosition.Y = (float)(titleSafeArea.Y + titleSafeArea.Height / 2 - pauseMenu.Height / 2);
+      pauseMenuPosition.X = titleSafeArea.X + titleSafeArea.Width / 2 - pauseMenu.Width / 2;
+      pauseMenuPosition.Y = titleSafeArea.Y + titleSafeArea.Height / 2 - pauseMenu.Height / 2;
       cursorPosition.X = pauseMenuPosition.X + 14;
       cursorPosition.Y = pauseMenuPosition.Y + 24;
     }
@@ -264,14 +264,14 @@ namespace XNA_framework
       int calcLength = gamerScore.Length * largeNumber[0,0].Width + largeNumber[0,0].Width 
           + equals.Width + largeNumber[0,0].Width + bonusTime.Length * largeNumber[0,0].Width + sec.Width;
       // ボーナス加算の計算式を中央にするため始めの座標を取得
-      Vector2 scorePosition = new Vector2((int)(1280 - calcLength) / 2,
+      Vector2 scorePosition = new Vector2((1280 - calcLength) / 2,
           gamerScoreBonusPosition.Y + (int)(gamerScoreBonus.Height * 1.5f));
 
       for (int i = 0; i < gamerScore.Length; i++)
       {
         // Subtracting 48 turns an ASCII digit character into its index 0 to 9, so gamerScore must
         // contain only the characters '0' to '9' or the index leaves the array.
-        sb.Draw(texture01, scorePosition, largeNumber[0,(int)gamerScore[i] - 48], Color.White);
+        sb.Draw(texture01, scorePosition, largeNumber[0,gamerScore[i] - 48], Color.White);
         scorePosition.X += largeNumber[0,0].Width;
       }
 
@@ -286,7 +286,7 @@ namespace XNA_framework
       for (int i = 0; i < bonusTime.Length; i++)
       {
         // The same ASCII-digit rule applies: bonusTime must hold only decimal digits.
-        sb.Draw(texture01, scorePosition, largeNumber[0,(int)bonusTime[i] - 48], Color.White);
+        sb.Draw(texture01, scorePosition, largeNumber[0,bonusTime[i] - 48], Color.White);
         scorePosition.X += largeNumber[0,0].Width;
       }
 
@@ -396,7 +396,7 @@ namespace XNA_framework
     public void DrawTargetWindowMosaic(SpriteBatch sb, short number)
     {
       // number indexes a 2-entry array and must be 0 or 1.
-      sb.Draw(texture01, mosaicPosition, mosaic[(int)number], Color.White);
+      sb.Draw(texture01, mosaicPosition, mosaic[number], Color.White);
     }
 
     /// <summary>
@@ -406,7 +406,7 @@ namespace XNA_framework
     /// <param name="number">番号</param>
     public void DrawTargetWindowLive(SpriteBatch sb, short number)
     {
-      sb.Draw(texture01, livePosition, live[(int)number], Color.White);
+      sb.Draw(texture01, livePosition, live[number], Color.White);
     }
 
     /// <summary>
@@ -433,7 +433,7 @@ namespace XNA_framework
     /// <param name="sb">スプライトバッチを参照する</param>
     public void DrawNewRecord(SpriteBatch sb, short number)
     {
-      sb.Draw(texture02, newRecordPosition, newRecord[(int)number], Color.White);
+      sb.Draw(texture02, newRecordPosition, newRecord[number], Color.White);
     }
 	
     /// <summary>

@@ -55,7 +55,7 @@ namespace XNA_framework
                 sceneManager.GamerTagManager.GamerInfo.PlayerIndex);
 
             // ポーズの判定
-            if(((int)this.pauseState) > (int)PauseStateNumber.Continue){
+            if(this.pauseState > PauseStateNumber.Continue){
                 CalcPauseMenu();
                 return;
             }else{
@@ -438,7 +438,7 @@ namespace XNA_framework
             sceneGame.GameSprite.DrawTargetWindowLive(sceneManager.SpriteBatch,
                 sceneGame.Live);
 
-            if (((int)this.pauseState) > (int)PauseStateNumber.Continue)
+            if (this.pauseState > PauseStateNumber.Continue)
             {
                 sceneGame.GameSprite.DrawPause(sceneManager.SpriteBatch, this.cursor);
             }

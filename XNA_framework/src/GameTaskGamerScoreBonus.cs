@@ -165,10 +165,8 @@ namespace XNA_framework
                 }
             }
             {
-                BoundingFrustum viewFrustum;
-                Matrix viewProjection;
-                viewProjection = sceneGame.ViewMatrix * sceneGame.ProjectionMatrix;
-                viewFrustum = new BoundingFrustum(viewProjection);
+                BoundingFrustum viewFrustum
+                    = new BoundingFrustum(sceneGame.ViewMatrix * sceneGame.ProjectionMatrix);
 
                 this.sceneGame.ExtraManager.Draw(viewFrustum, this.sceneGame.ViewMatrix);
 

@@ -59,10 +59,8 @@ namespace XNA_framework
         private void LoadStart()
         {
             // スレッド生成
-            ThreadStart ts = new ThreadStart(LoadData);
-            Thread th = new Thread(ts);
             // The thread is not joined. Completion is signalled only through loadThreadState.
-            th.Start();
+            new Thread(LoadData).Start();
 
             // ロード状況を進める
             loadThreadState++;
@@ -124,11 +122,9 @@ namespace XNA_framework
         private void LoadData()
         {
             // 別のスレッドを使用
-            Thread th = Thread.CurrentThread;
             // Pins the loader to hardware thread 4 so it runs on a different core from the game
             // loop. SetProcessorAffinity exists only on Xbox 360.
-            int[] cpu_binding = new int[] { 4 };
-            th.SetProcessorAffinity(cpu_binding);
+            Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
 
             #region マップと人の初期化とロード
 
@@ -155,13 +151,12 @@ namespace XNA_framework
             {
                 // A heading in radians from 0.00 to 6.27 in steps of 0.01, which covers about a
                 // full turn.
-                int temp_ = slightlyRandom.Next(628);
-                double temp = temp_ / 100.0;
+                double direction = slightlyRandom.Next(628) / 100.0;
 
                 sceneGame.ExtraManager.InitializeExtra(
                     i, 
                     extraPositions[i], 
-                    temp,
+                    direction,
                     sceneGame.MapManager.GetIndexNumber(extraPositions[i], Vector3.Zero),
                     sceneGame.ProjectionMatrix
                     );
@@ -209,8 +204,7 @@ namespace XNA_framework
             }
             else
             {
-                AvatarDescription ad = AvatarDescription.CreateRandom();
-                sceneGame.Player.SetAvatar(ad);
+                sceneGame.Player.SetAvatar(AvatarDescription.CreateRandom());
 
                 // Without a signed-in gamer a random avatar is used, and loading finishes straight
                 // away.

@@ -50,8 +50,8 @@ namespace XNA_framework
 
             // Only controllers One to Four are valid. The check runs on the argument before the
             // sentinel is consulted.
-            if ((int)playerIndex < (int)PlayerIndex.One
-                || (int)playerIndex > (int)PlayerIndex.Four)
+            if (playerIndex < PlayerIndex.One
+                || playerIndex > PlayerIndex.Four)
                 throw new IndexOutOfRangeException("PlayerIndex が不正です。 : " + playerIndex.ToString());
 
             // The first caller fixes the controller for the whole search, so later calls passing

@@ -54,7 +54,6 @@ namespace XNA_framework
             }
             catch (Exception ex)
             {
-                string aa = ex.Message;
                 Console.Error.WriteLine(ex);
                 Environment.ExitCode = 1;
             }

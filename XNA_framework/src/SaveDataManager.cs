@@ -259,9 +259,8 @@ namespace XNA_framework
                         }
                     }
                 }
-                catch (Exception exception)
+                catch (Exception)
                 {
-                    exception.Message.ToString();
                     // The file and the container are closed, and a message box is shown. Its
                     // callback sets processCompleteFlag, so a later call returns true.
                     CloseStorage(stream, container);
@@ -354,9 +353,8 @@ namespace XNA_framework
                         }
                     }
                 }
-                catch (Exception exception)
+                catch (Exception)
                 {
-                    exception.Message.ToString();
                     // On any exception the file and the container are closed, and a message box
                     // is shown. Its callback sets processCompleteFlag, so a later call returns true.
                     CloseStorage(stream, container);
@@ -428,7 +426,7 @@ namespace XNA_framework
         /// <param name="result">結果格納用インタフェース</param>
         void StorageNotFoundMessageCallBack(IAsyncResult result)
         {
-            int? button = Guide.EndShowMessageBox(result);
+            Guide.EndShowMessageBox(result);
             // The answer is not used; closing the box always ends the current operation.
             processCompleteFlag = true;
         }
@@ -455,7 +453,7 @@ namespace XNA_framework
         /// <param name="result">結果格納用インタフェース</param>
         void ExceptionErrorMessageCallBack(IAsyncResult result)
         {
-            int? button = Guide.EndShowMessageBox(result);
+            Guide.EndShowMessageBox(result);
             processCompleteFlag = true;
         }
     }

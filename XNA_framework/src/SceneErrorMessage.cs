@@ -87,7 +87,7 @@ namespace XNA_framework
         /// <param name="result"></param>
         private void ResultMessageBoxCallBack(IAsyncResult result)
         {
-            int? choice = Guide.EndShowMessageBox(result);
+            Guide.EndShowMessageBox(result);
             // Any answer, including a cancel, ends the scene once the box is closed.
             this.messageResult = SceneNumber.EndScene;
         }

@@ -206,7 +206,7 @@ namespace XNA_framework
             // プロジェクションマトリックス
             GraphicsDevice device = sceneManager.GraphicsDevice;
             float fieldOfView = MathHelper.ToRadians(45.0f);
-            float aspectRatio = (float)device.Viewport.Width / (float)device.Viewport.Height;
+            float aspectRatio = (float)device.Viewport.Width / device.Viewport.Height;
             float nearPlaneDistance = 0.1f;
             // Objects past 42.5 units are clipped, so crowds far away are not drawn.
             float farPlaneDistance = 42.5f;
@@ -357,9 +357,8 @@ namespace XNA_framework
 			// Assumes the vertex buffer holds VertexPositionNormalTexture elements; another layout
 			// has a different stride.
 			meshPart.VertexBuffer.GetData<VertexPositionNormalTexture>(data);
-			foreach (VertexPositionNormalTexture v in data)
+			foreach (VertexPositionNormalTexture p in data)
 			{
-				VertexPositionNormalTexture p = v;
 				// Because of else-if, the first vertex can only update one bound per axis, which
 				// matters only when zero is not already inside.
 				if( p.Position.X < min.X )

@@ -174,7 +174,7 @@ namespace XNA_framework
             string country = CultureInfo.CurrentCulture.Name; // 国の名前 ja-JP 日本語｜en-US アメリカ英語
             // Only the exact culture "ja-JP" counts as Japanese; every other culture gets the
             // non-Japanese version.
-            isJapanese = country == "ja-JP" ? true : false;
+            isJapanese = country == "ja-JP";
         }
 
         /// <summary>
@@ -287,9 +287,7 @@ namespace XNA_framework
                     // The next scene is built and loaded on a new thread so that drawing carries
                     // on. A second request before that thread ends would start another thread that
                     // writes to the same fields.
-                    ThreadStart ts = new ThreadStart(SetNextScene);
-                    Thread threadNext = new Thread(ts);
-                    threadNext.Start();
+                    new Thread(SetNextScene).Start();
                     break;
             }
 

@@ -83,11 +83,6 @@ namespace XNA_framework
             // やり方読み込み
             this.texHowToPlay = this.contentManager.Load<Texture2D>("Graphics\\HowToPlay");
 
-            // 画面サイズを取得
-            Viewport viewport = this.sceneManager.GraphicsDevice.Viewport;
-            Rectangle titleRect = new Rectangle(0, 0,
-                viewport.Width, viewport.Height);
-
             // Press Button 切り出し位置
             this.titleTextureGraphicData[0].X = 0;
             this.titleTextureGraphicData[0].Y = 144;
