@@ -48,7 +48,7 @@ namespace XNA_framework
             renderer = new AvatarRenderer( description );
             
             // ターゲットの状態
-            targetState = 0;
+            targetState = TargetStates.normal;
             
             // アニメーション情報
             animationNumber = 0;
@@ -66,7 +66,7 @@ namespace XNA_framework
         }
         // ターゲットを「有り」に設定
         public void SetTargetStateCan() {
-            targetState = 0;
+            targetState = TargetStates.normal;
         }
         // ターゲットを「設定中」に設定
         public void SetTargetStateSetting() {

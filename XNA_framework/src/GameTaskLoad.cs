@@ -3,6 +3,7 @@ using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
+using Sound;
 
 namespace XNA_framework
 {
@@ -95,7 +96,7 @@ namespace XNA_framework
             sceneGame.TaskNumber = SceneGame.GameTaskNumber.GamerScoreBonus;
 
             // BGM再生
-            sceneManager.SoundManager.Play(sceneManager.soundName[2]);
+            sceneManager.SoundManager.Play(sceneManager.soundName[(int)SoundManager.SoundNumber.Time_Limit]);
         }
 
         /// <summary>

@@ -57,13 +57,13 @@ namespace XNA_framework
             animations = new IAvatarAnimation[2];
 			
 			// 立ちモーション
-			animations[0] = new AvatarAnimation(AvatarAnimationPreset.Stand0 );
+			animations[(int)AnimationType.Stand] = new AvatarAnimation(AvatarAnimationPreset.Stand0 );
 			
 			// 走りモーション
             CustomAvatarAnimationData run = cm.Load<CustomAvatarAnimationData>( "Motions\\run" );
 			// Slot 1 must hold the run motion because currentType = Run indexes it; LoadContent
 			// must run before CustomAnimation or UpdateAnimation, or animations is null.
-			animations[1] = new CustomAvatarAnimationPlayer( run.Name, run.Length, run.Keyframes, run.ExpressionKeyframes );
+			animations[(int)AnimationType.Run] = new CustomAvatarAnimationPlayer( run.Name, run.Length, run.Keyframes, run.ExpressionKeyframes );
         }
         // 初期化
         public override void Initialize(Vector3 pos, double direct, int indexNum)

@@ -267,9 +267,9 @@ namespace XNA_framework
                 {
                     // Tag選択画面へ
                     if (this.sceneManager.GamerTagManager.SelectGamerTag((PlayerIndex)index))
-                        status = 2;
+                        status = SELECT_STORAGE_DEVICE;
                     else
-                        status = 1;
+                        status = SELECT_SIGN_IN_TAG;
                     // もし他の人がタグを選ぶ場合はあると思うので他の人の入力は受け付けない
 
                     // 重複すると意味ないBreakする。
@@ -283,13 +283,13 @@ namespace XNA_framework
                 switch (status)
                 {
                     // サインイン処理待ちへ遷移
-                    case 1:
+                    case SELECT_SIGN_IN_TAG:
                         // This path is taken when the gamer was not already signed in, so polling
                         // continues in state 2.
                         titleStatus = 2;
                         break;
                     // サインインの確認を飛ばしてストレージ機器の選択処理へ遷移
-                    case 2:
+                    case SELECT_STORAGE_DEVICE:
                         titleStatus = 3;
                         break;
                 }
