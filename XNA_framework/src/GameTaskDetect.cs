@@ -131,8 +131,8 @@ namespace XNA_framework
                                 {
                                     sceneGame.Score += 1;
                                     sceneManager.SoundManager.Play(sceneManager.soundName[3]);
-                                    // The score is capped at 99, presumably so it fits the
-                                    // two-digit display.
+                                    // The score is capped at 99 so that it fits the two-digit
+                                    // display.
                                     if (sceneGame.Score > 99)
                                     {
                                         sceneGame.Score = 99;

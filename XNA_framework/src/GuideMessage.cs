@@ -7,8 +7,8 @@ namespace XNA_framework
     {
         #region 標題
         /// <summary>
-        /// English is always requested by the shown callers, so the JP texts are currently reached
-        /// only if true is passed.
+        /// English is always requested by the callers, so the JP texts are reached only if true is
+        /// passed.
         /// </summary>
         private static string titleCautionJP = "注意";
         private static string titleCautionEN = "CAUTION";

@@ -14,7 +14,7 @@ namespace XNA_framework
         const double TWO_PI = 2.0f * Math.PI;
         /// <summary>
         /// Kept as double so angle wrapping against Math.PI stays in double precision; only TWO_PI
-        /// is used in the shown code.
+        /// is used.
         /// </summary>
         const double HALF_PI = ( 1.0f / 2.0f ) * Math.PI;
 

@@ -153,7 +153,7 @@ namespace XNA_framework
         public override SceneNumber Calculate()
         {
             SceneNumber ret = SceneNumber.Continue;
-            // The base scene check (presumably sign-in changes) runs only from the menu state
+            // The base scene check for sign-in changes runs only from the menu state
             // onward, so the sign-in and storage dialogs are not interrupted.
             if (this.titleStatus > 4)
             {
